@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+
+public class BonusUp : MonoBehaviour {
+
+    private int i;
+
+    private void Start(){
+        StartCoroutine("up");
+    }
+
+    private void Update(){
+        // Moving up for one second and down for the next keeps the object bobbing in place at half
+        // a unit per second.
+        transform.Translate(Vector2.up * i / 2 * Time.deltaTime);
+    }
+
+    IEnumerator up() {
+        i = 1;
+        yield return new WaitForSeconds(1);
+        i = -1;
+        yield return new WaitForSeconds(1);
+        // The coroutine starts itself again, so the up-down cycle loops for as long as the object
+        // lives.
+        StopCoroutine("up");
+        StartCoroutine("up");
+    }
+}

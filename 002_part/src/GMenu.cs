@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using IAPs;
-using VolumeFogAndMistDemo;
-using OChartBoost;
 using Delay;
 using System.Collections.Generic;
 

@@ -209,6 +209,7 @@ static class Scenes
         game.jumpImage = Enumerable.Range(0, 5).Select(i => Add<Image>("Jump" + i, hud, false)).ToArray();
         game.startSprites = new[] { Art("star off"), Art("star on") };
         game.starImage = Enumerable.Range(0, 4).Select(i => Add<Image>("Star" + i, hud)).ToArray();
+        foreach (var star in game.starImage) star.sprite = game.startSprites[0];
         game.superImage = Add<Image>("StarFlight", hud, false);
         game.superCircle = Add<Image>("Circle", game.superImage.gameObject);
         Button("Pause", hud, "click GMenu Pause");

@@ -36,7 +36,7 @@ public class AnalyticsWizard
     public void CompleteTutorial(int step) => Event("CompleteTutorial", step);
     public void BuyLocation(int location) => Event("BuyLocation", location);
     public void BuyItem(int kind, int item) => Event("BuyItem", kind, item);
-    public void BuyUpgrade(int kind, int item, float progress) => Event("BuyUpgrade", kind, item, progress.ToString("0.00"));
+    public void BuyUpgrade(int kind, int item, float progress) => Event("BuyUpgrade", kind, item, progress.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
     public void NoMoney() => Event("NoMoney");
 }
 

@@ -15,8 +15,12 @@ public class Brus : MonoBehaviour {
                 // Alpha drops by 1/255 each frame, so the fade rate depends on frame rate, not on
                 // time.
                 gameObject.GetComponent<SpriteRenderer>().color -= new Color32(0, 0, 0, 1);
+                // Drops the player once, and only while it still hangs from this bar.
                 if (time <= 0) {
-                    GameControll.Instance.BrusOff();
+                    inviz = false;
+                    if (GameControll.Instance.curBrus == gameObject) {
+                        GameControll.Instance.BrusOff();
+                    }
                 }
             }
         }

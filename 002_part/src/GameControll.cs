@@ -619,6 +619,7 @@ public class GameControll : MonoBehaviour
         rotPlayer = false;
         anim.SetTrigger("fly");
         super = true;
+        superImage.gameObject.SetActive(true);
         player.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
 
         if (curSkin == 0 || curSkin == 1 || curSkin == 4)

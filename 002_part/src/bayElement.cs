@@ -22,6 +22,12 @@ public class bayElement : MonoBehaviour {
 	}
 
 	public void Bay(){
-		
+		if (cena > ShopControll.Instance.money) {
+			ShopControll.Instance.NoMoneyOn ();
+		} else {
+			ShopControll.Instance.ChangeMoney (cena * -1);
+			PlayerPrefs.SetInt (name + gameObject.name, 1);
+			Destroy (gameObject);
+		}
 	}
 }

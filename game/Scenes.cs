@@ -47,18 +47,18 @@ static class Scenes
 
     static void Outlined(GameObject g) => g.AddComponent<Outline>().enabled = false;
 
-    static void MainCamera()
+    static GameObject MainCamera()
     {
         var cam = Make("Main Camera", tag: "MainCamera");
         cam.transform.position = new Vector3(0, 0, -10);
         cam.AddComponent<Camera>();
+        return cam;
     }
 
     public static void Menu()
     {
         Host.buttons.Clear();
-        MainCamera();
-        Find("Main Camera").AddComponent<TCManager>();
+        MainCamera().AddComponent<TCManager>();
         var menu = Make("Menu").AddComponent<Menu>();
         menu.buttonClick = menu.gameObject.AddComponent<AudioSource>();
         menu.click = Clips("click", 1)[0];
@@ -73,8 +73,6 @@ static class Scenes
         Button("Close", licence, "click Menu License");
         menu.panels[7] = Label("Loading", canvas, "Loading...").gameObject;
     }
-
-    static GameObject Find(string name) => Engine.roots.First(g => g.name == name);
 
     public static void Game()
     {

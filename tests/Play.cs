@@ -2,9 +2,7 @@
 // own, and drives it with the host's typed commands.
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -71,8 +69,6 @@ static class Play
     }
 
     public static GameObject Grab(int bar) => Meet(l => l.brusPref[bar], true);
-
-    public static int Count<T>() => Engine.Scene().Count(g => g.GetComponent<T>() != null);
 
     // The lines of the log in the order given, each after the one before.
     public static void InOrder(params string[] lines)

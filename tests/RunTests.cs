@@ -136,7 +136,9 @@ public class RunTests
         float y = Play.Player.transform.position.y;
         Play.Do("swipe up");
         Assert.True(Play.Player.transform.position.y > y + 1);
-        Play.Do("wait 2.3");
+        Play.Do("wait 2.5");
+        Assert.True(Run.super);
+        Play.Do("wait 0.5");
         Assert.False(Run.super);
         Assert.Null(Play.Find("StarFlight"));
         Assert.Equal(8, Play.Player.GetComponent<Rigidbody2D>().velocity.x);
@@ -228,7 +230,11 @@ public class RunTests
         Play.Do("wait 0.4", "tap", "wait 0.5");
         Assert.Equal(dist, Run.dist);
 
-        Play.Do("wait 0.8", "tap", "wait 3", "click Continue Lose", "wait 1", "click ShopControll Restart");
+        Play.Do("wait 0.8", "tap");
+        Play.Player.transform.position = new Vector2(9, -9);
+        Play.Do("wait 3");
+        Assert.Equal(dist, Play.Pref("record0"));
+        Play.Do("click Continue Lose", "wait 1", "click ShopControll Restart");
         Assert.Null(Play.Find("Results"));
         Assert.Equal("DISTANCE: 0", Text("Distance"));
         Assert.Equal(0, Play.Shop.finalMoney);

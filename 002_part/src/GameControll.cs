@@ -258,6 +258,7 @@ public class GameControll : MonoBehaviour
                         if ((int)player.transform.position.x / 3 > record[slojnost])
                         {
                             PlayerPrefs.SetInt("record" + slojnost, (int)player.transform.position.x / 3);
+                            record[slojnost] = (int)player.transform.position.x / 3;
                         }
                         // Keeps the total so that a continue starts counting from here.
                         oldDist = dist;
@@ -280,9 +281,9 @@ public class GameControll : MonoBehaviour
                         player.transform.Translate(Vector2.up * superSpeed * Time.deltaTime);
                     }
 
-                    // The timer counts down with fixedDeltaTime inside Update, so flight length is
-                    // tied to frame count, not to wall-clock time.
-                    timerSuper -= Time.fixedDeltaTime;
+                    // The timer counts scaled time, so it stands still while the swipe hint freezes
+                    // time.
+                    timerSuper -= Time.deltaTime;
                     // The fill runs from 1 down to 0 over 3 + bonusCount[4] seconds, which is the
                     // same value SupermanOn sets the timer to.
                     superCircle.fillAmount = timerSuper / (3 + bonusCount[4]);

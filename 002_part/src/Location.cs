@@ -60,8 +60,7 @@ public class Location : MonoBehaviour
 
             if (stroy == false)
             {
-                // The null check comes after curPlayer has already been read.
-                if (curPlayer.transform.position.x >= distance && curPlayer != null)
+                if (curPlayer != null && curPlayer.transform.position.x >= distance)
                 {
                     stroy = true;
                     Spawn();

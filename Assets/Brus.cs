@@ -36,7 +36,6 @@ public class Brus : MonoBehaviour {
                 speed *= 0.85f;
                 break;
             case 1:
-                speed = speed;
                 break;
             case 2:
                 speed *= 1.15f;

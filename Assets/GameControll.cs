@@ -188,10 +188,9 @@ public class GameControll : MonoBehaviour
         {
             if (play == true)
             {
-                var inp = Input.mousePosition;
                 // Taps in the top tenth of the screen are ignored, which presumably leaves room
                 // for the UI buttons there. In play, the cutoff drops to the top fifth.
-                if (inp.y < Screen.height * 0.9f)
+                if (Input.mousePosition.y < Screen.height * 0.9f)
                 {
                     if (Input.GetMouseButtonUp(0))
                     {
@@ -207,8 +206,7 @@ public class GameControll : MonoBehaviour
             {
                 if (super == false)
                 {
-                    var mous = Input.mousePosition;
-                    if (mous.y < Screen.height * 0.8f)
+                    if (Input.mousePosition.y < Screen.height * 0.8f)
                         if (Input.GetMouseButtonDown(0))
                         {
                             // move is true while airborne. A tap then spends a double jump; a tap
@@ -437,8 +435,7 @@ public class GameControll : MonoBehaviour
         {
             Destroy(curLok);
         }
-        GameObject loc = Instantiate(locationPref, new Vector3(0, 0, 0), transform.rotation);
-        curLok = loc;
+        curLok = Instantiate(locationPref, new Vector3(0, 0, 0), transform.rotation);
 
         if (tutor == 0)
         {

@@ -35,10 +35,9 @@ public class Location : MonoBehaviour
             fon[i].sprite = fonSprite[ShopControll.Instance.levelSkinInt];
         }
         //Spawn Player
-        GameObject play = Instantiate(player[ShopControll.Instance.playerSkinInt], new Vector2(spawn.position.x, spawn.position.y + 5), spawn.rotation);
-        GameControll.Instance.player = play;
-        GameControll.Instance.anim = play.transform.GetChild(0).gameObject.GetComponent<Animator>();
-        curPlayer = play;
+        curPlayer = Instantiate(player[ShopControll.Instance.playerSkinInt], new Vector2(spawn.position.x, spawn.position.y + 5), spawn.rotation);
+        GameControll.Instance.player = curPlayer;
+        GameControll.Instance.anim = curPlayer.transform.GetChild(0).gameObject.GetComponent<Animator>();
         slojInt = ShopControll.Instance.slojnostInt;
         // The upper bound of the int Random.Range is exclusive, so this is always 1.
         bonusDist = Random.Range(1, 2);
@@ -74,9 +73,8 @@ public class Location : MonoBehaviour
     {
         if (boostCount > 0)
         {
-            GameObject brus = Instantiate(brusPref[0], new Vector2(curBrus.transform.transform.position.x + Random.Range(11, 13), Random.Range(0f, 3.8f)), transform.rotation);
-            curBrus = brus;
-            brus.transform.parent = gameObject.transform;
+            curBrus = Instantiate(brusPref[0], new Vector2(curBrus.transform.position.x + Random.Range(11, 13), Random.Range(0f, 3.8f)), transform.rotation);
+            curBrus.transform.parent = gameObject.transform;
             bonusDist--;
             boostCount--;
         }
@@ -89,9 +87,8 @@ public class Location : MonoBehaviour
             {
                 boostCount = Random.Range(2, 4);
             }
-            GameObject brus = Instantiate(brusPref[r], new Vector2(curBrus.transform.transform.position.x + Random.Range(11, 13), Random.Range(0f, 3.8f)), transform.rotation);
-            curBrus = brus;
-            brus.transform.parent = gameObject.transform;
+            curBrus = Instantiate(brusPref[r], new Vector2(curBrus.transform.position.x + Random.Range(11, 13), Random.Range(0f, 3.8f)), transform.rotation);
+            curBrus.transform.parent = gameObject.transform;
             bonusDist--;
         }
 
@@ -122,17 +119,17 @@ public class Location : MonoBehaviour
             int rand = Random.Range(0, 100);
             if (rand < 30)
             {
-                GameObject bon = Instantiate(bonus[0], new Vector2(curBrus.transform.GetChild(0).transform.position.x + 4, curBrus.transform.position.y + Random.Range(2, 3)), transform.rotation);
+                GameObject bon = Instantiate(bonus[0], new Vector2(curBrus.transform.GetChild(0).position.x + 4, curBrus.transform.position.y + Random.Range(2, 3)), transform.rotation);
                 bon.transform.parent = curBrus.transform;
             }
             else if (rand >= 30 && rand < 70)
             {
-                GameObject bon = Instantiate(bonus[1], new Vector2(curBrus.transform.GetChild(0).transform.position.x + 4, curBrus.transform.position.y + Random.Range(2, 3)), transform.rotation);
+                GameObject bon = Instantiate(bonus[1], new Vector2(curBrus.transform.GetChild(0).position.x + 4, curBrus.transform.position.y + Random.Range(2, 3)), transform.rotation);
                 bon.transform.parent = curBrus.transform;
             }
             else if (rand >= 70)
             {
-                GameObject bon = Instantiate(bonus[2], new Vector2(curBrus.transform.GetChild(0).transform.position.x + 4, curBrus.transform.position.y + Random.Range(2, 3)), transform.rotation);
+                GameObject bon = Instantiate(bonus[2], new Vector2(curBrus.transform.GetChild(0).position.x + 4, curBrus.transform.position.y + Random.Range(2, 3)), transform.rotation);
                 bon.transform.parent = curBrus.transform;
             }
 

@@ -23,7 +23,7 @@ public class texUP : MonoBehaviour {
         Text t = gameObject.transform.GetChild(0).gameObject.GetComponent<Text>();
         // Fades 2/255 per frame: at 60 fps, 90 frames in 1.5 s take off 180 of 255 before it
         // hides.
-        t.color = t.color - (Color)new Color32(0, 0, 0, 2);
+        t.color = t.color - new Color32(0, 0, 0, 2);
     }
     IEnumerator end()
     {

@@ -44,9 +44,9 @@ public class BrusControll : MonoBehaviour {
 
     public void Spawn(){
         // Random.Range with ints excludes the upper bound, so the x offset is -1 or 0.
-        GameObject newCloud = Instantiate(brusPref[Random.Range(0, brusPref.Length)], new Vector2(transform.position.x + Random.Range(-1,1), transform.position.y -3), transform.rotation);
+        GameObject newBrus = Instantiate(brusPref[Random.Range(0, brusPref.Length)], new Vector2(transform.position.x + Random.Range(-1,1), transform.position.y -3), transform.rotation);
         // The child is parented so that it is destroyed together with this ring.
-        newCloud.transform.parent = gameObject.transform;
+        newBrus.transform.parent = gameObject.transform;
     }
 
 }

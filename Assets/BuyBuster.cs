@@ -46,11 +46,11 @@ public class BuyBuster : MonoBehaviour {
 
         if (count < 3 && cena[count] <= ShopControll.Instance.money){
             
-            // Float so that j / 3 reports progress as 1/3, 2/3 or 1 rather than integer division.
-            float j = count + 1;
+            // Float so that level / 3 reports progress as 1/3, 2/3 or 1 rather than integer division.
+            float level = count + 1;
             AdsControll.Instance.Show("upgrade");
             
-            AnalyticsWizard.Instance.BuyUpgrade(analitycs[0], analitycs[1], j / 3);
+            AnalyticsWizard.Instance.BuyUpgrade(analitycs[0], analitycs[1], level / 3);
 
             AudioControll.Instance.SoundPlay(0);
             // Money is deducted before count advances, since cena[count] must still point at the

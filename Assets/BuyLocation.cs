@@ -26,11 +26,11 @@ public class BuyLocation : MonoBehaviour {
             quest.gameObject.SetActive(true);
         }
         // The distance still needed is clamped at 0 once the record is reached.
-        int j = nideRecord - ShopControll.Instance.allDistance;
-        if (j < 0) {
-            j = 0;
+        int distLeft = nideRecord - ShopControll.Instance.allDistance;
+        if (distLeft < 0) {
+            distLeft = 0;
         }
-        quest.text = "Pass through " + j.ToString() + " meters to unlock";
+        quest.text = "Pass through " + distLeft.ToString() + " meters to unlock";
 
         // Index 0 is never opened here; only a saved "Ferst" flag opens the others.
         if (nameInt != 0 && PlayerPrefs.GetInt("Ferst" + nameString + nameInt.ToString()) == 1) {

@@ -53,13 +53,13 @@ public class Player : MonoBehaviour {
         
     }
 
-    public void newPos(GameObject vect)
+    public void newPos(GameObject brus)
     {
-        GameObject mam = Instantiate(obj, vect.transform.position, transform.rotation);
-        GameControll.Instance.curBrus = vect;
-        mam.transform.parent = vect.transform;
-        transform.parent = mam.transform;
-        // Set after parenting, so this offset is relative to the new object, which sits at vect's
+        GameObject pivot = Instantiate(obj, brus.transform.position, transform.rotation);
+        GameControll.Instance.curBrus = brus;
+        pivot.transform.parent = brus.transform;
+        transform.parent = pivot.transform;
+        // Set after parenting, so this offset is relative to the new object, which sits at the bar's
         // position.
         transform.localPosition = new Vector2(-0.4f, -2.5f);
     }

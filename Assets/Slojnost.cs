@@ -24,13 +24,13 @@ public class Slojnost : MonoBehaviour {
         openId = PlayerPrefs.GetInt("Level" + i.ToString());
 
         bestScore.text = "Best score: " + ShopControll.Instance.records[i].ToString() + " m";
-        int di = nideRecord - ShopControll.Instance.allDistance;
+        int distLeft = nideRecord - ShopControll.Instance.allDistance;
         // Clamped so the hint never shows a negative distance.
-        if(di <0)
+        if(distLeft <0)
         {
-            di = 0;
+            distLeft = 0;
         }
-            quest.text = "Pass through " + di.ToString() + " meters to unlock";
+            quest.text = "Pass through " + distLeft.ToString() + " meters to unlock";
         // Plays the unlock only the first time; once the key is 1 it just opens.
         if(openId == 0 && i != 0 && ShopControll.Instance.allDistance >= nideRecord)
         {

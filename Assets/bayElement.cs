@@ -11,12 +11,12 @@ public class bayElement : MonoBehaviour {
 	void Awake () {
 		// The saved key joins name and the object's own name, so one name can cover several shop
 		// items.
-		int j = PlayerPrefs.GetInt (name + gameObject.name, 0);
+		int bought = PlayerPrefs.GetInt (name + gameObject.name, 0);
 
 		Cena.text = cena.ToString ();
 
 		// A value of 1 marks the item as bought, so it is removed from the shop on load.
-		if (j == 1) {
+		if (bought == 1) {
 			Destroy (gameObject);
 		}
 	}

@@ -46,7 +46,8 @@ public class BuyBuster : MonoBehaviour {
 
         if (count < 3 && cena[count] <= ShopControll.Instance.money){
             
-            // Float so that level / 3 reports progress as 1/3, 2/3 or 1 rather than integer division.
+            // Float so that level / 3 reports progress as 1/3, 2/3 or 1 rather than integer
+            // division.
             float level = count + 1;
             AdsControll.Instance.Show("upgrade");
             

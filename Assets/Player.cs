@@ -59,8 +59,8 @@ public class Player : MonoBehaviour {
         GameControll.Instance.curBrus = brus;
         pivot.transform.parent = brus.transform;
         transform.parent = pivot.transform;
-        // Set after parenting, so this offset is relative to the new object, which sits at the bar's
-        // position.
+        // Set after parenting, so this offset is relative to the new object, which sits at the
+        // bar's position.
         transform.localPosition = new Vector2(-0.4f, -2.5f);
     }
 }
